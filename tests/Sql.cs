@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Data;
 using MySqlConnector;
 
 namespace IxneNia.DAL.Tests
@@ -9,15 +10,16 @@ namespace IxneNia.DAL.Tests
     /// </summary>
     internal static class Sql
     {
-        public static object Scalar(string sql, params object[] values)
+        public static DataTable Run(string sql, params object[] values)
         {
             using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["IxneNia"].ConnectionString))
             using (MySqlCommand command = new MySqlCommand(sql, connection))
             {
                 for (int i = 0; i < values.Length; i++)
                     command.Parameters.AddWithValue("@p" + i, values[i]);
-                connection.Open();
-                return command.ExecuteScalar();
+                DataTable table = new DataTable();
+                new MySqlDataAdapter(command).Fill(table);
+                return table;
             }
         }
 
