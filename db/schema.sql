@@ -33,6 +33,60 @@ CREATE TABLE AppTracker (
   InsertedOn DATETIME DEFAULT CURRENT_TIMESTAMP
 );
 
+CREATE TABLE QueryMaster (
+  QueryID INT AUTO_INCREMENT PRIMARY KEY,
+  Query VARCHAR(500),
+  QueryTypeID INT,
+  ParentID INT DEFAULT 0,
+  Response TEXT,
+  ResponseType VARCHAR(50),
+  InsertedBy VARCHAR(50)
+);
+
+CREATE TABLE QueryLog (
+  QueryLogID INT AUTO_INCREMENT PRIMARY KEY,
+  EmplID VARCHAR(50),
+  QueryType VARCHAR(500),
+  QueryDescription TEXT,
+  IsQueryATicket VARCHAR(3),
+  LoggedOn DATETIME DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE Ticket (
+  TicketID INT AUTO_INCREMENT PRIMARY KEY,
+  EmplID VARCHAR(50),
+  Subject VARCHAR(500),
+  Description TEXT,
+  SPOC VARCHAR(100),
+  Project VARCHAR(200),
+  WONumber VARCHAR(50),
+  FlatNumber VARCHAR(50),
+  CustomerPhoneNumber VARCHAR(20),
+  LastQuestion TEXT,
+  Zone VARCHAR(100),
+  SFDCID VARCHAR(50),
+  FlatCode VARCHAR(50),
+  Status VARCHAR(10) DEFAULT 'Open',
+  IsEscalated BOOLEAN DEFAULT 0,
+  RaisedOn DATETIME DEFAULT CURRENT_TIMESTAMP,
+  ClosedOn DATETIME
+);
+
+CREATE TABLE TicketComment (
+  CommentID INT AUTO_INCREMENT PRIMARY KEY,
+  TicketID INT,
+  Comment TEXT,
+  EmplID VARCHAR(50),
+  CommentedOn DATETIME DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE TicketFile (
+  FileID INT AUTO_INCREMENT PRIMARY KEY,
+  TicketID INT,
+  FileName VARCHAR(500),
+  FileType VARCHAR(20)
+);
+
 DELIMITER //
 
 CREATE PROCEDURE usp_EOI(IN EmplId VARCHAR(50), IN Mobile VARCHAR(20), IN OTPNo VARCHAR(10), IN flag VARCHAR(50))
@@ -75,6 +129,66 @@ BEGIN
   INSERT INTO AppTracker (Kind, UserName, Identifier, NotificationId, Module, Region, JsonData)
   VALUES (flag, UserName, Identifier, NotificationId, Module, Region, JsonData);
   SELECT LAST_INSERT_ID() AS TrackerID;
+END //
+
+-- A file is filed only when a name is given (not NULL or empty).
+CREATE PROCEDURE usp_Query(IN Flag VARCHAR(50), IN QueryID INT, IN ParentID INT, IN QueryName VARCHAR(500),
+  IN QueryTypeID INT, IN InsertedBy VARCHAR(50), IN EmplID VARCHAR(50), IN QueryType VARCHAR(500),
+  IN QueryDescription TEXT, IN IsQueryATicket VARCHAR(3), IN TicketDescription TEXT, IN FileName VARCHAR(500),
+  IN TicketID INT, IN Comment TEXT, IN Subject VARCHAR(500), IN Description TEXT, IN SPOC VARCHAR(100),
+  IN Project VARCHAR(200), IN WONumber VARCHAR(50), IN FlatNumber VARCHAR(50), IN CustomerPhoneNumber VARCHAR(20),
+  IN LastQuestion TEXT, IN Zone VARCHAR(100), IN SFDCID VARCHAR(50), IN FlatCode VARCHAR(50), IN Year INT,
+  IN Quarter VARCHAR(10), IN ChatFilename VARCHAR(500), IN FileType VARCHAR(20))
+BEGIN
+  DECLARE NewQueryLogID INT;
+  DECLARE NewTicketID INT;
+  IF Flag = 'GetMasterQuery' THEN
+    SELECT q.QueryID, q.Query FROM QueryMaster q WHERE q.ParentID = 0 ORDER BY q.QueryID;
+  ELSEIF Flag = 'GetAllQuery' THEN
+    SELECT q.QueryID, q.Query, q.QueryTypeID, q.ParentID FROM QueryMaster q ORDER BY q.QueryID;
+  ELSEIF Flag = 'GetProjectCheck' THEN
+    SELECT q.QueryID, q.QueryTypeID FROM QueryMaster q WHERE q.QueryID = ParentID;
+  ELSEIF Flag = 'AddMainQuery' THEN
+    INSERT INTO QueryMaster (Query, QueryTypeID, ParentID, InsertedBy) VALUES (QueryName, QueryTypeID, ParentID, InsertedBy);
+    SELECT LAST_INSERT_ID() AS QueryID;
+  ELSEIF Flag IN ('GetSubQuery', 'GetInnerQuery', 'GetNestedInnerQuery', 'GetInnerNestedInnerQuery') THEN
+    SELECT q.QueryID, q.Query FROM QueryMaster q WHERE q.ParentID = ParentID ORDER BY q.QueryID;
+  ELSEIF Flag = 'GetQuery' THEN
+    SELECT q.QueryID, q.QueryTypeID, q.ResponseType, q.Query, q.Response FROM QueryMaster q
+    WHERE q.ParentID = ParentID ORDER BY q.QueryID;
+  ELSEIF Flag = 'GetQueryID' THEN
+    SELECT q.QueryID, q.ParentID FROM QueryMaster q WHERE q.QueryID = QueryID;
+  ELSEIF Flag = 'GetMainQuery' THEN
+    SELECT q.* FROM QueryMaster q WHERE q.QueryID = QueryID;
+  ELSEIF Flag IN ('SaveQuery', 'SaveTicket') THEN
+    INSERT INTO QueryLog (EmplID, QueryType, QueryDescription, IsQueryATicket)
+    VALUES (EmplID, QueryType, QueryDescription, IsQueryATicket);
+    SET NewQueryLogID = LAST_INSERT_ID();
+    IF IsQueryATicket = 'Yes' THEN
+      INSERT INTO Ticket (EmplID, Subject, Description) VALUES (EmplID, QueryType, COALESCE(TicketDescription, QueryDescription));
+      SET NewTicketID = LAST_INSERT_ID();
+      IF FileName <> '' THEN
+        INSERT INTO TicketFile (TicketID, FileName, FileType) VALUES (NewTicketID, FileName, 'Attachment');
+      END IF;
+    END IF;
+    SELECT NewQueryLogID AS QueryLogID, NewTicketID AS TicketID;
+  ELSEIF Flag = 'GetQueries' THEN
+    SELECT l.* FROM QueryLog l WHERE l.EmplID = EmplID ORDER BY l.LoggedOn DESC, l.QueryLogID DESC;
+  ELSEIF Flag = 'GetTicketData' THEN
+    SELECT t.TicketID, t.Subject, t.Description, t.Status, t.IsEscalated, t.RaisedOn FROM Ticket t
+    WHERE t.EmplID = EmplID ORDER BY t.RaisedOn DESC, t.TicketID DESC;
+  ELSEIF Flag = 'SaveComment' THEN
+    INSERT INTO TicketComment (TicketID, Comment, EmplID) VALUES (TicketID, Comment, EmplID);
+    SELECT t.TicketID, t.Status FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'CloseQuery' THEN
+    INSERT INTO TicketComment (TicketID, Comment, EmplID) VALUES (TicketID, Comment, EmplID);
+    UPDATE Ticket t SET t.Status = 'Closed', t.ClosedOn = NOW() WHERE t.TicketID = TicketID;
+    SELECT t.TicketID, t.Status FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'EscalateQuery' THEN
+    INSERT INTO TicketComment (TicketID, Comment, EmplID) VALUES (TicketID, Comment, EmplID);
+    UPDATE Ticket t SET t.IsEscalated = 1 WHERE t.TicketID = TicketID;
+    SELECT t.TicketID, t.IsEscalated FROM Ticket t WHERE t.TicketID = TicketID;
+  END IF;
 END //
 
 DELIMITER ;
