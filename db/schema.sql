@@ -87,6 +87,28 @@ CREATE TABLE TicketFile (
   FileType VARCHAR(20)
 );
 
+-- Bookings and CPs come from other systems: nothing in the DAL writes them.
+CREATE TABLE CPBooking (
+  BookingID INT AUTO_INCREMENT PRIMARY KEY,
+  EmplID VARCHAR(50),
+  Zone VARCHAR(100),
+  Project VARCHAR(200),
+  Year INT,
+  Quarter VARCHAR(10),
+  WONumber VARCHAR(50),
+  FlatNumber VARCHAR(50),
+  FlatCode VARCHAR(50),
+  SFDCID VARCHAR(50),
+  CustomerName VARCHAR(200),
+  CustomerPhoneNumber VARCHAR(20)
+);
+
+CREATE TABLE CP (
+  EmplID VARCHAR(50) PRIMARY KEY,
+  Name VARCHAR(200),
+  Email VARCHAR(200)
+);
+
 DELIMITER //
 
 CREATE PROCEDURE usp_EOI(IN EmplId VARCHAR(50), IN Mobile VARCHAR(20), IN OTPNo VARCHAR(10), IN flag VARCHAR(50))
@@ -188,6 +210,65 @@ BEGIN
     INSERT INTO TicketComment (TicketID, Comment, EmplID) VALUES (TicketID, Comment, EmplID);
     UPDATE Ticket t SET t.IsEscalated = 1 WHERE t.TicketID = TicketID;
     SELECT t.TicketID, t.IsEscalated FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'GetZoneForEmpl' THEN
+    SELECT DISTINCT b.Zone FROM CPBooking b WHERE b.EmplID = EmplID AND b.Quarter = Quarter ORDER BY b.Zone;
+  ELSEIF Flag = 'GetCPProjects' THEN
+    SELECT DISTINCT b.Project FROM CPBooking b
+    WHERE b.EmplID = EmplID AND b.Zone = Zone AND b.Quarter = Quarter ORDER BY b.Project;
+  ELSEIF Flag = 'GetCPProjectswithoutQuarter' THEN
+    SELECT DISTINCT b.Project FROM CPBooking b WHERE b.EmplID = EmplID AND b.Zone = Zone ORDER BY b.Project;
+  ELSEIF Flag = 'GetCPYear' THEN
+    SELECT DISTINCT b.Year FROM CPBooking b WHERE b.EmplID = EmplID ORDER BY b.Year;
+  ELSEIF Flag = 'GetCPQuarter' THEN
+    SELECT DISTINCT b.Quarter FROM CPBooking b WHERE b.EmplID = EmplID AND b.Year = Year ORDER BY b.Quarter;
+  ELSEIF Flag = 'GetCPBooking' THEN
+    SELECT b.WONumber, b.FlatNumber, b.FlatCode, b.SFDCID, b.CustomerName, b.CustomerPhoneNumber FROM CPBooking b
+    WHERE b.EmplID = EmplID AND b.Project = Project AND b.Quarter = Quarter ORDER BY b.BookingID;
+  ELSEIF Flag = 'GetProjects' THEN
+    SELECT DISTINCT b.Project FROM CPBooking b WHERE b.Zone = Zone ORDER BY b.Project;
+  ELSEIF Flag = 'GenerateTicket' THEN
+    INSERT INTO Ticket (EmplID, Subject, Description, SPOC, Project, WONumber, FlatNumber, CustomerPhoneNumber,
+                        LastQuestion, Zone, SFDCID, FlatCode)
+    VALUES (EmplID, Subject, Description, SPOC, Project, WONumber, FlatNumber, CustomerPhoneNumber,
+            LastQuestion, Zone, SFDCID, FlatCode);
+    SET NewTicketID = LAST_INSERT_ID();
+    IF FileName <> '' THEN
+      INSERT INTO TicketFile (TicketID, FileName, FileType) VALUES (NewTicketID, FileName, 'Attachment');
+    END IF;
+    SELECT NewTicketID AS TicketID;
+  ELSEIF Flag = 'SaveCPComment' THEN
+    INSERT INTO TicketComment (TicketID, Comment, EmplID) VALUES (TicketID, Comment, EmplID);
+    IF FileName <> '' THEN
+      INSERT INTO TicketFile (TicketID, FileName, FileType) VALUES (TicketID, FileName, 'Attachment');
+    END IF;
+    SELECT TicketID AS TicketID;
+  ELSEIF Flag = 'SaveChatFilename' THEN
+    IF ChatFilename <> '' THEN
+      INSERT INTO TicketFile (TicketID, FileName, FileType) VALUES (TicketID, ChatFilename, 'Chat');
+    END IF;
+    SELECT TicketID AS TicketID;
+  ELSEIF Flag IN ('GetChatData', 'GetFileData') THEN
+    SELECT f.TicketID, f.FileName, f.FileType FROM TicketFile f
+    WHERE f.TicketID = TicketID AND f.FileName = COALESCE(ChatFilename, FileName) AND f.FileType = FileType;
+  ELSEIF Flag = 'CloseTicket' THEN
+    UPDATE Ticket t SET t.Status = 'Closed', t.ClosedOn = NOW() WHERE t.TicketID = TicketID;
+    SELECT t.TicketID, t.Status FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'CloseLateTickets' THEN
+    CREATE TEMPORARY TABLE LateTicket AS
+      SELECT t.TicketID FROM Ticket t WHERE t.Status = 'Open' AND t.RaisedOn < NOW() - INTERVAL 7 DAY;
+    UPDATE Ticket t JOIN LateTicket l ON l.TicketID = t.TicketID SET t.Status = 'Closed', t.ClosedOn = NOW();
+    SELECT l.TicketID FROM LateTicket l ORDER BY l.TicketID;
+    DROP TEMPORARY TABLE LateTicket;
+  ELSEIF Flag = 'GetCPEmailAndName' THEN
+    SELECT c.Name, c.Email, t.TicketID, t.Subject FROM CP c JOIN Ticket t ON t.TicketID = TicketID
+    WHERE c.EmplID = EmplID;
+  ELSEIF Flag = 'EscalateQueryFromCP' THEN
+    UPDATE Ticket t SET t.IsEscalated = 1 WHERE t.TicketID = TicketID;
+    SELECT t.TicketID, t.IsEscalated FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'CheckEscalation' THEN
+    SELECT t.TicketID, t.IsEscalated, t.Status FROM Ticket t WHERE t.TicketID = TicketID;
+  ELSEIF Flag = 'GetEmplID' THEN
+    SELECT t.EmplID FROM Ticket t WHERE t.TicketID = TicketID;
   END IF;
 END //
 

@@ -102,5 +102,90 @@ namespace IxneNia.DAL.Tests
             Assert.Equal(new object[] { ticketId, "Closed", true }, new[] { ticket["TicketID"], ticket["Status"], ticket["IsEscalated"] });
             Assert.Equal(3L, Sql.Run("SELECT COUNT(*) FROM TicketComment c WHERE c.TicketID = @p0 AND c.EmplID = @p1", ticketId, emplId).Rows[0][0]);
         }
+
+        private static string[] Values(DataSet ds)
+        {
+            return Rows(ds).Cast<DataRow>().Select(r => Convert.ToString(r[0])).ToArray();
+        }
+
+        private string NewCPTicket(string emplId, string fileName = null)
+        {
+            Ticket ticket = new Ticket
+            {
+                subject = "Flat handover", description = "Keys not received", filename = fileName, spoc = "Ravi",
+                project = "Alpha", woNumber = "WO1", flatNumber = "A-101", customerPhoneNumber = "9800000009",
+                lastQuestion = "Handover", zone = "North", sfdcID = "SF1", flatCode = "FC1"
+            };
+            return Convert.ToString(Rows(dal.GenerateTicket(ticket, emplId, "GenerateTicket"))[0]["TicketID"]);
+        }
+
+        [Fact]
+        public void CP_booking_lookups_return_the_matching_values()
+        {
+            string cp = Sql.NewId(), north = "North " + cp, south = "South " + cp;
+            object[][] bookings =
+            {
+                new object[] { cp, north, "Alpha", 2025, "Q1", "WO1" },
+                new object[] { cp, north, "Alpha", 2025, "Q1", "WO2" },
+                new object[] { cp, north, "Beta", 2025, "Q2", "WO3" },
+                new object[] { cp, south, "Gamma", 2026, "Q1", "WO4" },
+                new object[] { Sql.NewId(), north, "Delta", 2026, "Q3", "WO5" },
+            };
+            foreach (object[] booking in bookings)
+                Sql.Run("INSERT INTO CPBooking (EmplID, Zone, Project, Year, Quarter, WONumber, CustomerName) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 'Customer')", booking);
+
+            Assert.Equal(new[] { north, south }, Values(dal.GetZoneForEmpl(cp, "Q1", "GetZoneForEmpl")));
+            Assert.Equal(new[] { "Alpha" }, Values(dal.GetCPProjects(cp, north, "Q1", "GetCPProjects")));
+            Assert.Equal(new[] { "Alpha", "Beta" }, Values(dal.GetCPProjectswithoutQuarter(cp, north, "GetCPProjectswithoutQuarter")));
+            Assert.Equal(new[] { "2025", "2026" }, Values(dal.GetCPYear(cp, "GetCPYear")));
+            Assert.Equal(new[] { "Q1", "Q2" }, Values(dal.GetCPQuarter(cp, "2025", "GetCPQuarter")));
+            Assert.Equal(new[] { "WO1", "WO2" }, Values(dal.GetCPBooking(cp, "Q1", "Alpha", "GetCPBooking")));
+            Assert.Equal(new[] { "Alpha", "Beta", "Delta" }, Values(dal.GetProjects(north, "GetProjects")));
+        }
+
+        [Fact]
+        public void CP_tickets_keep_their_files_by_kind()
+        {
+            string cp = Sql.NewId();
+            Sql.Run("INSERT INTO CP (EmplID, Name, Email) VALUES (@p0, 'Asha Rao', 'asha@example.com')", cp);
+            string ticketId = NewCPTicket(cp, "plan.pdf");
+            Assert.Equal(ticketId, Values(dal.SaveCPComment(new Ticket { ticketID = ticketId, lastComment = "Receipt attached", filename = "receipt.pdf" }, cp, "SaveCPComment"))[0]);
+            Assert.Equal(ticketId, Values(dal.SaveChatFilename(ticketId, cp, "chat.txt", "SaveChatFilename"))[0]);
+
+            DataRow stored = Sql.Run("SELECT * FROM Ticket t WHERE t.TicketID = @p0", ticketId).Rows[0];
+            Assert.Equal(new object[] { cp, "Flat handover", "Keys not received", "Ravi", "Alpha", "WO1", "A-101", "9800000009", "Handover", "North", "SF1", "FC1" },
+                         new[] { "EmplID", "Subject", "Description", "SPOC", "Project", "WONumber", "FlatNumber", "CustomerPhoneNumber", "LastQuestion", "Zone", "SFDCID", "FlatCode" }.Select(c => stored[c]));
+            foreach (string file in new[] { "plan.pdf", "receipt.pdf" })
+            {
+                Ticket asked = new Ticket { ticketID = ticketId, filename = file };
+                Assert.Equal(new object[] { Convert.ToInt32(ticketId), file, "Attachment" }, Rows(dal.GetFileData(asked, "Attachment", "GetFileData"))[0].ItemArray);
+                Assert.Empty(Rows(dal.GetFileData(asked, "Chat", "GetFileData")));
+            }
+            Ticket chat = new Ticket { ticketID = ticketId, chatFilename = "chat.txt" };
+            Assert.Equal(new object[] { Convert.ToInt32(ticketId), "chat.txt", "Chat" }, Rows(dal.GetChatData(chat, "Chat", "GetChatData"))[0].ItemArray);
+            Assert.Empty(Rows(dal.GetChatData(chat, "Attachment", "GetChatData")));
+
+            Assert.Equal(new[] { cp }, Values(dal.GetEmplID(ticketId, "GetEmplID")));
+            Assert.Equal(new object[] { "Asha Rao", "asha@example.com", Convert.ToInt32(ticketId), "Flat handover" },
+                         Rows(dal.GetCPEmailAndName(cp, ticketId, "GetCPEmailAndName"))[0].ItemArray);
+        }
+
+        [Fact]
+        public void CP_tickets_are_escalated_and_closed()
+        {
+            string cp = Sql.NewId();
+            string ticketId = NewCPTicket(cp);
+            Assert.Equal(true, Rows(dal.EscalateQueryFromCP(ticketId, "EscalateQueryFromCP"))[0]["IsEscalated"]);
+            Assert.Equal(new object[] { Convert.ToInt32(ticketId), true, "Open" }, Rows(dal.CheckEscalation(ticketId, "CheckEscalation"))[0].ItemArray);
+            Assert.Equal("Closed", Rows(dal.CloseTicket(ticketId, "CloseTicket"))[0]["Status"]);
+
+            string late = NewCPTicket(cp), recent = NewCPTicket(cp);
+            Sql.Run("UPDATE Ticket t SET t.RaisedOn = NOW() - INTERVAL 8 DAY WHERE t.TicketID = @p0", late);
+            string[] closed = Values(dal.CloseLateTickets("CloseLateTickets"));
+            Assert.Contains(late, closed);
+            Assert.DoesNotContain(recent, closed);
+            Assert.Equal("Closed", Rows(dal.CheckEscalation(late, "CheckEscalation"))[0]["Status"]);
+            Assert.Equal("Open", Rows(dal.CheckEscalation(recent, "CheckEscalation"))[0]["Status"]);
+        }
     }
 }
