@@ -16,9 +16,10 @@ namespace IxneNia.DAL.Tests
             return ds.Tables[0].Rows;
         }
 
-        private static int[] Column(DataSet ds, string name)
+        /// <summary>The first column of the first table, as text.</summary>
+        private static string[] Values(DataSet ds)
         {
-            return Rows(ds).Cast<DataRow>().Select(r => Convert.ToInt32(r[name])).ToArray();
+            return Rows(ds).Cast<DataRow>().Select(r => Convert.ToString(r[0])).ToArray();
         }
 
         private int NewTicket(string emplId, string flag, string isQueryATicket, string ticketDescription = null, string fileName = null)
@@ -45,14 +46,14 @@ namespace IxneNia.DAL.Tests
             int greatGrandchild = add("Refund", 4, grandchild);
             Sql.Run("UPDATE QueryMaster q SET q.Response = 'Call the SPOC', q.ResponseType = 'Text' WHERE q.QueryID = @p0", grandchild);
 
-            Assert.Contains(top, Column(dal.GetMasterQuery("GetMasterQuery"), "QueryID"));
-            Assert.DoesNotContain(child, Column(dal.GetMasterQuery("GetMasterQuery"), "QueryID"));
+            Assert.Contains(top.ToString(), Values(dal.GetMasterQuery("GetMasterQuery")));
+            Assert.DoesNotContain(child.ToString(), Values(dal.GetMasterQuery("GetMasterQuery")));
             DataRow[] all = Rows(dal.GetAllQuery("GetAllQuery")).Cast<DataRow>().Where(r => (string)r["Query"] == "Refund").ToArray();
             Assert.Contains(all, r => Convert.ToInt32(r["QueryID"]) == greatGrandchild && Convert.ToInt32(r["ParentID"]) == grandchild);
             Assert.Equal(2, Convert.ToInt32(Rows(dal.GetProjectCheck(child, "GetProjectCheck"))[0]["QueryTypeID"]));
-            Assert.Equal(new[] { child }, Column(dal.GetSubQuery(top, "GetSubQuery"), "QueryID"));
-            Assert.Equal(new[] { grandchild }, Column(dal.GetInnerQuery(child, "GetInnerQuery"), "QueryID"));
-            Assert.Equal(new[] { greatGrandchild }, Column(dal.GetNestedInnerQuery(grandchild, "GetNestedInnerQuery"), "QueryID"));
+            Assert.Equal(new[] { child.ToString() }, Values(dal.GetSubQuery(top, "GetSubQuery")));
+            Assert.Equal(new[] { grandchild.ToString() }, Values(dal.GetInnerQuery(child, "GetInnerQuery")));
+            Assert.Equal(new[] { greatGrandchild.ToString() }, Values(dal.GetNestedInnerQuery(grandchild, "GetNestedInnerQuery")));
             Assert.Empty(Rows(dal.GetInnerNestedInnerQuery(greatGrandchild, "GetInnerNestedInnerQuery")));
 
             DataRow answer = Rows(dal.GetQuery(new Query { queryID = child, queryTypeID = 2, emplID = by }, "GetQuery")).Cast<DataRow>().Single();
@@ -81,7 +82,7 @@ namespace IxneNia.DAL.Tests
             Assert.Equal(3, Rows(dal.GetQueries(emplId, "GetQueries")).Count);
             DataSet ticketData = dal.GetTicketData(emplId, "GetTicketData");
             DataRowCollection tickets = Rows(ticketData);
-            Assert.Equal(new[] { fromTicket, fromQuery }, Column(ticketData, "TicketID"));
+            Assert.Equal(new[] { fromTicket.ToString(), fromQuery.ToString() }, Values(ticketData));
             Assert.Equal(new object[] { "Possession", "Possession is late", "Open" }, new[] { tickets[0]["Subject"], tickets[0]["Description"], tickets[0]["Status"] });
             Assert.Equal("When is possession?", tickets[1]["Description"]);
             DataTable files = Sql.Run("SELECT f.TicketID, f.FileName, f.FileType FROM TicketFile f WHERE f.TicketID IN (@p0, @p1)", fromQuery, fromTicket);
@@ -101,11 +102,6 @@ namespace IxneNia.DAL.Tests
             DataRow ticket = Rows(dal.GetTicketData(emplId, "GetTicketData"))[0];
             Assert.Equal(new object[] { ticketId, "Closed", true }, new[] { ticket["TicketID"], ticket["Status"], ticket["IsEscalated"] });
             Assert.Equal(3L, Sql.Run("SELECT COUNT(*) FROM TicketComment c WHERE c.TicketID = @p0 AND c.EmplID = @p1", ticketId, emplId).Rows[0][0]);
-        }
-
-        private static string[] Values(DataSet ds)
-        {
-            return Rows(ds).Cast<DataRow>().Select(r => Convert.ToString(r[0])).ToArray();
         }
 
         private string NewCPTicket(string emplId, string fileName = null)
