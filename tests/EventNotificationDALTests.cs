@@ -22,7 +22,7 @@ namespace IxneNia.DAL.Tests
             };
             first.EventNotificationID = Convert.ToInt32(dal.EventNotificationData(first, "Insert").Tables[0].Rows[0]["EventNotificationID"]);
             mEventNotification second = new mEventNotification { EventID = eventId, NotificationTitle = "Reminder", Active = true };
-            second.EventNotificationID = Convert.ToInt32(dal.EventNotificationData(second, "Insert").Tables[0].Rows[0]["EventNotificationID"]);
+            dal.EventNotificationData(second, "Insert");
 
             first.NotificationTitle = "Site visit moved";
             first.NotificationHasSend = true;
